@@ -110,6 +110,8 @@ public class GameManager : MonoBehaviour {
 		fillProducts();
 		
 		achievementManager.fillAchievements();
+		
+		Application.LoadLevel("_HOME");
 	}
 
 	void OnApplicationQuit()
@@ -262,7 +264,7 @@ public class GameManager : MonoBehaviour {
 		
 		if (PlayerPrefs.HasKey("item_xtime_initial")) item_xtime_initial = PlayerPrefs.GetInt("item_xtime_initial");
 		if (PlayerPrefs.HasKey("item_lives_initial")) item_lives_initial = PlayerPrefs.GetInt("item_lives_initial");
-		if (PlayerPrefs.HasKey("item_lives")) item_lives_initial = PlayerPrefs.GetInt("item_lives");
+		if (PlayerPrefs.HasKey("item_lives")) item_lives = PlayerPrefs.GetInt("item_lives");
 		if (PlayerPrefs.HasKey("item_xtime_initial")) item_jump_MAX = PlayerPrefs.GetFloat("item_jump_MAX");
 		
 		checkIfNeedsRemoveAds();
