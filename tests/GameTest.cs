@@ -76,5 +76,11 @@ public abstract class GameTest : IDisposable
 		Assert.True(done());
 	}
 
+	/// <summary>Where the player lands on block n: its grip, or on type 5 its platform.</summary>
+	protected static string Grip(int block)
+	{
+		return Find("/" + block + "/_collision_grip") != null ? "/" + block + "/_collision_grip" : "/" + block + "/platform/_collision_grip";
+	}
+
 	protected static void Fall() { Do("hit MainCamera/_fallout", "hit MainCamera/_reset"); }
 }

@@ -35,7 +35,7 @@ public class LevelTests : GameTest
 		float x = Player.transform.position.x;
 		Do("wait 0.1");
 		Assert.True(Player.transform.position.x > x);
-		Do("hit /1/_collision_grip", "jump 1");
+		Do("hit " + Grip(1), "jump 1");
 		Assert.InRange(body.velocity.x, 4.2f, 4.4f);
 	}
 
@@ -44,10 +44,10 @@ public class LevelTests : GameTest
 	{
 		Start();
 		Play();
-		Do("jump 0.5", "hit /1/_collision_grip");
+		Do("jump 0.5", "hit " + Grip(1));
 		Assert.Equal(1, Game.currentScore);
 		Assert.True(Player.GetComponent<Rigidbody2D>().isKinematic);
-		Do("jump 0.5", "hit /2/_collision_skip", "hit /3/_collision_skip", "hit /3/_collision_grip");
+		Do("jump 0.5", "hit /2/_collision_skip", "hit /3/_collision_skip", "hit " + Grip(3));
 		Assert.Equal(1 + 2 + 5, Game.currentScore);
 		GameObject platform = Place(5, 40).transform.Find("platform/_collision_grip").gameObject;
 		Game.item_xtime = 4;
@@ -85,8 +85,8 @@ public class LevelTests : GameTest
 	{
 		Start("item_lives\tint\t1\n");
 		Play();
-		Do("jump 0.5", "hit /1/_collision_grip");
-		Vector3 grip = Find("/1/_collision_grip").transform.position;
+		Do("jump 0.5", "hit " + Grip(1));
+		Vector3 grip = Find(Grip(1)).transform.position;
 		Fall();
 		Until(() => Game.ENABLE_CONTROL);
 		Assert.Equal(0, Game.item_lives);
@@ -106,7 +106,7 @@ public class LevelTests : GameTest
 		Start();
 		Play();
 		Game.GAMEPLAY_COUNT_ADS = 3;
-		Do("jump 0.5", "hit /1/_collision_grip");
+		Do("jump 0.5", "hit " + Grip(1));
 		Fall();
 		Do("wait 0.1");
 		Assert.Equal("1", Get<GUIText>("/GameOver/value_highscore").text);
@@ -129,7 +129,7 @@ public class LevelTests : GameTest
 		Start();
 		Play();
 		Until(() => Game.plugin_Chartboost.hasRewardedVideo());
-		Do("jump 0.5", "hit /1/_collision_grip");
+		Do("jump 0.5", "hit " + Grip(1));
 		Game.currentScore = 101;
 		Fall();
 		Do("wait 0.5");
@@ -141,7 +141,7 @@ public class LevelTests : GameTest
 		Assert.Null(Find("/GameOver/value_score"));
 
 		Until(() => Game.plugin_Chartboost.hasRewardedVideo());
-		Do("jump 0.5", "hit /2/_collision_grip");
+		Do("jump 0.5", "hit " + Grip(2));
 		Game.currentScore = 101;
 		Fall();
 		Do("wait 0.5", "tap /Managers/MsgBox/button_0", "wait 1");
