@@ -25,7 +25,6 @@ namespace UnityEngine
 			GameObject go = ((GameObject)original).Clone(null, "(Clone)");
 			go.transform.position = position;
 			go.transform.rotation = rotation;
-			Host.Woken(go);
 			return go;
 		}
 
@@ -371,13 +370,6 @@ namespace UnityEngine
 			behaviours.Add(b);
 			if (building) waking.Add(b);
 			else if (!b.gameObject.asset && b.gameObject.activeInHierarchy) Awaken(b);
-		}
-
-		internal static void Woken(GameObject go)
-		{
-			foreach (GameObject g in go.Subtree().Where(g => g.activeInHierarchy))
-				foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>())
-					if (!b.awoken) Awaken(b);
 		}
 
 		static void Awaken(MonoBehaviour b)
