@@ -106,14 +106,14 @@ public class HomeTests : GameTest
 	[Fact]
 	public void ABannerDatedTodayIsShownAndOpensItsLinkAnotherDateShowsNothing()
 	{
-		(string, string) banner = ("_apps/SunsetJump/AdBanners/banner.png", "png");
-		Start(server: Server(("_apps/SunsetJump/AdBox_Android.txt", DateTime.Now.ToString("yyyyMMdd") + ";live;banner.png;https://ads.example/today\n"), banner));
+		(string, string) banner = ("_apps/" + GameManager.APP_NAME + "/AdBanners/banner.png", "png");
+		Start(server: Server(("_apps/" + GameManager.APP_NAME + "/AdBox_Android.txt", DateTime.Now.ToString("yyyyMMdd") + ";live;banner.png;https://ads.example/today\n"), banner));
 		Until(() => Find("/AdBox/ad") != null);
 		Do("tap /AdBox/ad", "wait 0.5");
 		Assert.True(Printed("[open URL] https://ads.example/today"));
 		Assert.Null(Find("/AdBox/ad"));
 
-		Start(server: Server(("_apps/SunsetJump/AdBox_Android.txt", DateTime.Now.AddDays(-1).ToString("yyyyMMdd") + ";live;banner.png;https://ads.example/old\n"), banner));
+		Start(server: Server(("_apps/" + GameManager.APP_NAME + "/AdBox_Android.txt", DateTime.Now.AddDays(-1).ToString("yyyyMMdd") + ";live;banner.png;https://ads.example/old\n"), banner));
 		Do("wait 2");
 		Assert.Null(Find("/AdBox/ad"));
 	}

@@ -176,7 +176,7 @@ public class LevelTests : GameTest
 		Do("tap /RateBox/show_checkbox", "wait 0.5");
 		Assert.True(Game.show_RATEBOX);
 		Do("tap /RateBox/button_1", "wait 1");
-		Assert.True(Printed("[open URL] market://details?id=com.gamestudio.SunsetJump"));
+		Assert.True(Printed("[open URL] market://details?id=" + GameManager.ID_PLAYSTORE));
 		Assert.False(Game.rateBox._visible);
 		Assert.Contains("show_RATEBOX\tint\t0", File.ReadAllLines(prefs));
 	}

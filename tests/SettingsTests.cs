@@ -54,7 +54,7 @@ public class SettingsTests : GameTest
 
 		GameManager.gameHighScore = 12;
 		Do("tap /Settings/ITEM_3/link_tw", "wait 2", "tap /Managers/MsgBox/button_1", "wait 1");
-		Assert.True(Printed("[Twitter] tweet: I scored 12 points in SunsetJump!"));
+		Assert.True(Printed("[Twitter] tweet: I scored 12 points in " + GameManager.APP_NAME + "!"));
 	}
 
 	[Fact]
@@ -82,7 +82,7 @@ public class SettingsTests : GameTest
 	public void MoreGamesSkipsLinesWithoutFourFieldsAndHidesOtherSystems()
 	{
 		OpenSettings(Server(
-			("_apps/SunsetJump/moreGames.txt", "name;icon;os;isNew\nBroken;x.png;2\nSky Hop;hop.png;3;0\nOld One;old.png;1;0\n"),
+			("_apps/" + GameManager.APP_NAME + "/moreGames.txt", "name;icon;os;isNew\nBroken;x.png;2\nSky Hop;hop.png;3;0\nOld One;old.png;1;0\n"),
 			("_redirect/moreGames/hop.png", "png"), ("_redirect/moreGames/old.png", "png")));
 		Until(() => Get<GUITexture>("/Settings/ITEM_4/1_icon").enabled);
 		Do("wait 2");
