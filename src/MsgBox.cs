@@ -28,6 +28,7 @@ public class MsgBox : MonoBehaviour
 	/// -1 means no choice yet; each dialog loops until this becomes 0 or 1.
 	/// </summary>
 	private int _option = -1;
+	private Coroutine _hiding;
 	// *************************************
 	// AWAKE
 	// *************************************
@@ -67,6 +68,8 @@ public class MsgBox : MonoBehaviour
 	/// <param name="Button0">Text a ser apresentado no botão 0 (Esquerdo)</param>
 	public IEnumerator Confirm(string Title, string Msg, string Button1, string Button0)
 	{
+		// Cancels a Hide still pending from an earlier dialog, so it cannot switch this one off.
+		StopCoroutine(_hiding);
 		_option = -1;
 		_visible = true;
 		
@@ -116,14 +119,14 @@ public class MsgBox : MonoBehaviour
 				}
 				
 				// AppleTV call or IsTV call
-				if(_selection != 0 && Input.GetAxis("Horizontal") > 0)
+				if(_selection != 0 && Input.GetAxis("Horizontal") < 0)
 				{
 					_selection = 0;
 					button_0.GetComponent<Animation>().Play("button_select");
 					button_1.GetComponent<Animation>().Play("button_none");
 				}
 				
-				if(_selection != 1 && Input.GetAxis("Horizontal") < 0)
+				if(_selection != 1 && Input.GetAxis("Horizontal") > 0)
 				{
 					_selection = 1;
 					button_1.GetComponent<Animation>().Play("button_select");
@@ -195,6 +198,7 @@ public class MsgBox : MonoBehaviour
 		// The short delay keeps the tap that opened this dialog from being read as the OK press.
 		yield return new WaitForSeconds(0.2f);
 		
+		StopCoroutine(_hiding);
 		_option = -1;
 		_visible = true;
 		
@@ -274,6 +278,7 @@ public class MsgBox : MonoBehaviour
 	{	
 		yield return new WaitForSeconds(0.2f);
 		
+		StopCoroutine(_hiding);
 		_option = -1;
 		_visible = true;
 		
@@ -357,6 +362,7 @@ public class MsgBox : MonoBehaviour
 	/// <param name="_text">Text.</param>
 	public void Wait(string _text)
 	{
+		StopCoroutine(_hiding);
 		button_ok.SetActive(false);
 		button_0.SetActive(false);
 		button_1.SetActive(false);
@@ -380,7 +386,7 @@ public class MsgBox : MonoBehaviour
 	/// </summary>
 	public void Hide()
 	{
-		StartCoroutine( _Hide() );
+		_hiding = StartCoroutine( _Hide() );
 	}
 	
 	public IEnumerator _Hide()

@@ -181,6 +181,7 @@ namespace UnityEngine
 		internal int enabledFrame = -1;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+		public void StopCoroutine(Coroutine routine) { routine.done = true; }
 	}
 
 	public sealed class Coroutine

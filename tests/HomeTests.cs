@@ -58,6 +58,14 @@ public class HomeTests : GameTest
 		Do("key Escape", "wait 0.5", "tap /Managers/MsgBox/button_1", "wait 1");
 		Assert.True(Host.quit);
 		Assert.Contains("VOLUME\tint\t0", File.ReadAllLines(prefs));
+
+		// pressed right after the start, while the box's first hide is still pending
+		Host.Reset();
+		Host.PrefsPath = prefs;
+		Scenes.Register(Program.DefaultServer().TrimEnd('/'));
+		Host.Start("_START");
+		Do("wait 0.2", "key Escape", "wait 0.5", "tap /Managers/MsgBox/button_1", "wait 1");
+		Assert.True(Host.quit);
 	}
 
 	[Fact]
@@ -88,6 +96,10 @@ public class HomeTests : GameTest
 		Do("axis Vertical -1", "wait 0.5", "axis Vertical -1", "wait 0.5", "axis Vertical 1", "wait 0.5", "button AppleTV_click", "wait 2");
 		Assert.Equal("2", Application.loadedLevelName);
 		Assert.Null(Find("/HUD/buttonHome"));
+
+		Start(width: 1920, height: 1080);
+		Do("key Escape", "wait 1", "axis Horizontal 1", "wait 0.2", "button AppleTV_click", "wait 2");
+		Assert.True(Host.quit);
 	}
 
 	[Fact]
