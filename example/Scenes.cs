@@ -142,6 +142,7 @@ public static class Scenes
 		Text("xtime", hud);
 		GUIText tutorial = Text("phraseTutorial", hud);
 		tutorial.text = "Hold to charge, release to jump";
+		tutorial.GetComponent<GUIText_Adapter>().text_PT = "Segure para carregar, solte para pular";
 		tutorial.gameObject.SetActive(false);
 		Button("buttonHome", hud);
 		hud.AddComponent<LevelManager>();

@@ -21,7 +21,7 @@ public class GUIText_Adapter : MonoBehaviour
 			}
 			
 			// check language
-			if(text_PT != string.Empty && GameManager.LANGUAGE == 1)
+			if(text_PT != string.Empty && GameManager.LANGUAGE == 2)
 			{
 				// Portuguese text is entered on one line in the inspector, so "<br>" marks line
 				// breaks; with GUI_SCALE 1.5 a 20pt font becomes 30.

@@ -25,6 +25,8 @@ public class HomeTests : GameTest
 		Start();
 		Assert.Equal(2, GameManager.LANGUAGE);
 		Assert.Equal("Sim", GameManager.languageStrings[2]);
+		Play();
+		Assert.Equal("Segure para carregar, solte para pular", Get<GUIText>("/HUD/phraseTutorial").text);
 	}
 
 	[Fact]
