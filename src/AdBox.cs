@@ -77,7 +77,7 @@ public class AdBox : MonoBehaviour {
 
 	IEnumerator showBanner(string _link, string _img)
 	{
-		if(!(_img.Contains("http://") || _img.Contains("www."))) {
+		if(!(_img.Contains("http://") || _img.Contains("https://") || _img.Contains("www."))) {
 			_img = GameManager.APP_SERVER_PATH+"AdBanners/"+_img; 
 		}
 		

@@ -249,10 +249,9 @@ public class PlayerController : MonoBehaviour
 			}
 		}
 		
-		// Restarts only when rateBox exists; with no rateBox the automatic restart never happens.
 		if(gameManager.ENABLE_CONTROL == false &&
 			gameManager.msgBox._visible == false &&
-			gameManager.rateBox != null && gameManager.rateBox._visible == false
+			(gameManager.rateBox == null || gameManager.rateBox._visible == false)
 		){
 			gameManager.levelManager.RESTART();
 		}
