@@ -27,8 +27,8 @@ public static class Program
 		while (!Host.quit && (line = Console.ReadLine()) != null) Do(line);
 	}
 
-	/// <summary>Opens the game as a player does: saved prefs, _START, then frames until the home screen.</summary>
-	public static void Begin(int width, int height, string server, string prefs)
+	/// <summary>Opens the game as a player does: saved prefs, _START, then frames until the home screen (or for the given seconds).</summary>
+	public static void Begin(int width, int height, string server, string prefs, float seconds = 1.5f)
 	{
 		Host.Reset();
 		Screen.width = width;
@@ -36,7 +36,7 @@ public static class Program
 		Host.PrefsPath = prefs;
 		Scenes.Register(server.TrimEnd('/'));
 		Host.Start("_START");
-		Host.Run(1.5f);
+		Host.Run(seconds);
 	}
 
 	/// <summary>The file URL of stubs/server, found above the program's folder.</summary>

@@ -62,11 +62,8 @@ public class HomeTests : GameTest
 		Assert.Contains("VOLUME\tint\t0", File.ReadAllLines(prefs));
 
 		// pressed right after the start, while the box's first hide is still pending
-		Host.Reset();
-		Host.PrefsPath = prefs;
-		Scenes.Register(Program.DefaultServer().TrimEnd('/'));
-		Host.Start("_START");
-		Do("wait 0.2", "key Escape", "wait 0.5", "tap /Managers/MsgBox/button_1", "wait 1");
+		Program.Begin(720, 1280, Program.DefaultServer(), prefs, 0.2f);
+		Do("key Escape", "wait 0.5", "tap /Managers/MsgBox/button_1", "wait 1");
 		Assert.True(Host.quit);
 	}
 
