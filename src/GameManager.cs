@@ -201,19 +201,19 @@ public class GameManager : MonoBehaviour {
 				{
 					newPowerUp = Instantiate(Resources.Load("powerUp_item2x", typeof(GameObject)), lastBlockGeneratedPosition, Quaternion.identity) as GameObject;
 					if (blockType == 5)
-						newPowerUp.transform.parent = go.transform.Find("platform").transform;
+						newPowerUp.transform.parent = go.transform.Find("platform");
 					
 				} else if (_itemPick == 1)
 				{
 					newPowerUp = Instantiate(Resources.Load("powerUp_itemLive", typeof(GameObject)), lastBlockGeneratedPosition, Quaternion.identity) as GameObject;
 					if (blockType == 5)
-						newPowerUp.transform.parent = go.transform.Find("platform").transform;
+						newPowerUp.transform.parent = go.transform.Find("platform");
 					
 				} else if (_itemPick == 2)
 				{
 					newPowerUp = Instantiate(Resources.Load("powerUp_itemJump", typeof(GameObject)), lastBlockGeneratedPosition, Quaternion.identity) as GameObject;
 					if (blockType == 5)
-						newPowerUp.transform.parent = go.transform.Find("platform").transform;
+						newPowerUp.transform.parent = go.transform.Find("platform");
 				}
 			}
 		}
@@ -224,21 +224,21 @@ public class GameManager : MonoBehaviour {
 			{
 				GameObject newItemx2 = Instantiate(Resources.Load("powerUp_item2x", typeof(GameObject)), lastBlockGeneratedPosition, Quaternion.identity) as GameObject; 
 				if (blockType == 5)
-					newItemx2.transform.parent = go.transform.Find("platform").transform;
+					newItemx2.transform.parent = go.transform.Find("platform");
 			}
 			
 			if (specialItem == 2 && Random.Range (0,4)==1) // EXTRA LIVE
 			{
 				GameObject newItemLive = Instantiate(Resources.Load("powerUp_itemLive", typeof(GameObject)), lastBlockGeneratedPosition, Quaternion.identity) as GameObject;
 				if (blockType == 5)
-					newItemLive.transform.parent = go.transform.Find("platform").transform;
+					newItemLive.transform.parent = go.transform.Find("platform");
 			}
 			
 			if (specialItem == 3 && Random.Range (0,4)==1) // EXTRA JUMP
 			{
 				GameObject newItemJump = Instantiate(Resources.Load("powerUp_itemJump", typeof(GameObject)), lastBlockGeneratedPosition, Quaternion.identity) as GameObject;
 				if (blockType == 5)
-					newItemJump.transform.parent = go.transform.Find("platform").transform;
+					newItemJump.transform.parent = go.transform.Find("platform");
 			}
 			
 			if (specialItem == 4 && Random.Range (0,2)==1) // FLYER

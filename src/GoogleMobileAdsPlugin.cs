@@ -72,7 +72,7 @@ public class GoogleMobileAdsPlugin : MonoBehaviour {
 	}
 
 	public void InterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args) {
-		Debug.Log ("ADMOB::Interstitial Failed To Load: " + ((AdFailedToLoadEventArgs)args).Message);
+		Debug.Log ("ADMOB::Interstitial Failed To Load: " + args.Message);
 
         // Requests a new ad right away, so loading repeats until one succeeds.
         cacheInterstitial(); // attempt to cache another ad!

@@ -21,12 +21,12 @@ public class LevelManager : MonoBehaviour
 	void Awake()
 	{
 		// phraseExtraPoint
-		_phraseExtra = transform.Find("phraseExtra").transform;
-		_phraseJump = transform.Find("phraseJump").transform;
+		_phraseExtra = transform.Find("phraseExtra");
+		_phraseJump = transform.Find("phraseJump");
 		
 		// init GUIText
-		_Jump = transform.Find("Jump").GetComponent<Transform>();
-		_Lives = transform.Find("Lives").GetComponent<Transform>();
+		_Jump = transform.Find("Jump");
+		_Lives = transform.Find("Lives");
 		
 		// The value texts are children of Jump and Lives, so hiding the parents hides the counters
 		// too.

@@ -77,7 +77,7 @@ public class Settings : MonoBehaviour {
         removeAds_name                  = this.transform.Find("ITEM_1/name").GetComponent<GUIText>();
         removeAds_price                 = this.transform.Find("ITEM_1/price").GetComponent<GUIText>();
         removeAds_off                   = this.transform.Find("ITEM_1/_off/off").GetComponent<GUIText>();
-        removeAds_offPanel              = this.transform.Find("ITEM_1/_off").GetComponent<Transform>();
+        removeAds_offPanel              = this.transform.Find("ITEM_1/_off");
         removeAds_priceOld              = this.transform.Find("ITEM_1/_off/priceOld").GetComponent<GUIText>();
 
         button_leaderboards             = this.transform.Find("ITEM_2/button_leaderboards").GetComponent<GUITexture>();
@@ -93,15 +93,15 @@ public class Settings : MonoBehaviour {
 
         game1_icon                      = this.transform.Find("ITEM_4/1_icon").GetComponent<GUITexture>();
         game1_name                      = this.transform.Find("ITEM_4/1_name").GetComponent<GUIText>();
-        game1_isNew                     = this.transform.Find("ITEM_4/1_isNew").GetComponent<Transform>();
+        game1_isNew                     = this.transform.Find("ITEM_4/1_isNew");
 
         game2_icon                      = this.transform.Find("ITEM_4/2_icon").GetComponent<GUITexture>();
         game2_name                      = this.transform.Find("ITEM_4/2_name").GetComponent<GUIText>();
-        game2_isNew                     = this.transform.Find("ITEM_4/2_isNew").GetComponent<Transform>();
+        game2_isNew                     = this.transform.Find("ITEM_4/2_isNew");
 
         game3_icon                      = this.transform.Find("ITEM_4/3_icon").GetComponent<GUITexture>();
         game3_name                      = this.transform.Find("ITEM_4/3_name").GetComponent<GUIText>();
-        game3_isNew                     = this.transform.Find("ITEM_4/3_isNew").GetComponent<Transform>();
+        game3_isNew                     = this.transform.Find("ITEM_4/3_isNew");
 
         icon_moreGames                  = this.transform.Find("ITEM_4/4_icon_moreGames").GetComponent<GUITexture>();
         text_moreGames                  = this.transform.Find("ITEM_4/4_text_moreGames").GetComponent<GUIText>();
@@ -210,46 +210,46 @@ public class Settings : MonoBehaviour {
             // the same frame, and the _buttonPressed guard drops the second.
             if(Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Began){
 
-                if(button_close.HitTest((Vector3)Input.touches[0].position)){
+                if(button_close.HitTest(Input.touches[0].position)){
                     StartCoroutine(Hide());
                 }
-                if(removeAds_touch.enabled && removeAds_touch.HitTest((Vector3)Input.touches[0].position)){
+                if(removeAds_touch.enabled && removeAds_touch.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (1));
                 }
-                if(button_restore.enabled && button_restore.HitTest((Vector3)Input.touches[0].position)){
+                if(button_restore.enabled && button_restore.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (100));
                 }
-                if(link_lp.HitTest((Vector3)Input.touches[0].position)){
+                if(link_lp.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (2));
                 }
-                if(link_fb.HitTest((Vector3)Input.touches[0].position)){
+                if(link_fb.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (3));
                 }            
-                if(link_tw.HitTest((Vector3)Input.touches[0].position)){
+                if(link_tw.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (4));
                 }
-                if(link_yt.HitTest((Vector3)Input.touches[0].position)){
+                if(link_yt.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (5));
                 }
-                if(button_leaderboards.HitTest((Vector3)Input.touches[0].position)){
+                if(button_leaderboards.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (6));
                 }
-                if(button_achievements.HitTest((Vector3)Input.touches[0].position)){
+                if(button_achievements.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (66));
                 }
-                if(button_audio.HitTest((Vector3)Input.touches[0].position)){
+                if(button_audio.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (7));
                 }
-                if(game1_icon.enabled && game1_icon.HitTest((Vector3)Input.touches[0].position)){
+                if(game1_icon.enabled && game1_icon.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (8));
                 }
-                if(game2_icon.enabled && game2_icon.HitTest((Vector3)Input.touches[0].position)){
+                if(game2_icon.enabled && game2_icon.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (9));
                 }
-                if(game3_icon.enabled && game3_icon.HitTest((Vector3)Input.touches[0].position)){
+                if(game3_icon.enabled && game3_icon.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (10));
                 }
-                if(icon_moreGames.HitTest((Vector3)Input.touches[0].position)){
+                if(icon_moreGames.HitTest(Input.touches[0].position)){
                     StartCoroutine (option (11));
                 }
 
@@ -257,46 +257,46 @@ public class Settings : MonoBehaviour {
 
             if(Input.GetMouseButtonDown (0)){
 
-                if(button_close.HitTest((Vector3)Input.mousePosition)){
+                if(button_close.HitTest(Input.mousePosition)){
                     StartCoroutine(Hide());
                 }
-                if(removeAds_touch.enabled && removeAds_touch.HitTest((Vector3)Input.mousePosition)){
+                if(removeAds_touch.enabled && removeAds_touch.HitTest(Input.mousePosition)){
                     StartCoroutine( option (1));
                 }
-                if(button_restore.enabled && button_restore.HitTest((Vector3)Input.mousePosition)){
+                if(button_restore.enabled && button_restore.HitTest(Input.mousePosition)){
                     StartCoroutine( option (100));
                 }
-                if(link_lp.HitTest((Vector3)Input.mousePosition)){
+                if(link_lp.HitTest(Input.mousePosition)){
                     StartCoroutine( option (2));
                 }
-                if(link_fb.HitTest((Vector3)Input.mousePosition)){
+                if(link_fb.HitTest(Input.mousePosition)){
                     StartCoroutine( option (3));
                 }                
-                if(link_tw.HitTest((Vector3)Input.mousePosition)){
+                if(link_tw.HitTest(Input.mousePosition)){
                     StartCoroutine( option (4));
                 }
-                if(link_yt.HitTest((Vector3)Input.mousePosition)){
+                if(link_yt.HitTest(Input.mousePosition)){
                     StartCoroutine( option (5));
                 }
-                if(button_leaderboards.HitTest((Vector3)Input.mousePosition)){
+                if(button_leaderboards.HitTest(Input.mousePosition)){
                     StartCoroutine( option (6));
                 }
-                if(button_achievements.HitTest((Vector3)Input.mousePosition)){
+                if(button_achievements.HitTest(Input.mousePosition)){
                     StartCoroutine( option (66));
                 }
-                if(button_audio.HitTest((Vector3)Input.mousePosition)){
+                if(button_audio.HitTest(Input.mousePosition)){
                     StartCoroutine( option (7));
                 }
-                if(game1_icon.enabled && game1_icon.HitTest((Vector3)Input.mousePosition)){
+                if(game1_icon.enabled && game1_icon.HitTest(Input.mousePosition)){
                     StartCoroutine( option (8));
                 }
-                if(game2_icon.enabled && game2_icon.HitTest((Vector3)Input.mousePosition)){
+                if(game2_icon.enabled && game2_icon.HitTest(Input.mousePosition)){
                     StartCoroutine( option (9));
                 }
-                if(game3_icon.enabled && game3_icon.HitTest((Vector3)Input.mousePosition)){
+                if(game3_icon.enabled && game3_icon.HitTest(Input.mousePosition)){
                     StartCoroutine( option (10));
                 }
-                if(icon_moreGames.HitTest((Vector3)Input.mousePosition)){
+                if(icon_moreGames.HitTest(Input.mousePosition)){
                     StartCoroutine( option (11));
                 }
 
