@@ -17,7 +17,7 @@ public class AchievementManager : MonoBehaviour {
 	{
 		achievements.Clear();
 		
-		string[] _lines = (Resources.Load("Texts/achievements") as TextAsset).text.Split(new char[] {("\n")[0]});
+		string[] _lines = (Resources.Load("Texts/achievements") as TextAsset).text.Split(new char[] {'\n'});
 		
 		for (int i=1; i<_lines.Length-1; i++)
 		{

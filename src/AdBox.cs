@@ -40,13 +40,13 @@ public class AdBox : MonoBehaviour {
 		
 		if (_www_txt.isDone && _www_txt.error == null) 
 		{
-			string[] _lines = _www_txt.text.Split("\n"[0]);
+			string[] _lines = _www_txt.text.Split('\n');
 			
 			for (int j=0; j<_lines.Length; j++)
 			{
 				if (_lines[j].Length > 0 && _lines[j].Contains(";"))
 				{
-					string[] _words = _lines[j].Split(";"[0]);
+					string[] _words = _lines[j].Split(';');
 					
 					if (_words.Length == 4)
 					{

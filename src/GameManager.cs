@@ -324,16 +324,16 @@ public class GameManager : MonoBehaviour {
 	{
 		products.Clear();
 		
-		string[] _lines = (Resources.Load("Texts/products") as TextAsset).text.Split(new char[] {("\n")[0]});
-		string[] _products_strings = (Resources.Load("Texts/products_strings") as TextAsset).text.Split(new char[] {("\n")[0]});
+		string[] _lines = (Resources.Load("Texts/products") as TextAsset).text.Split(new char[] {'\n'});
+		string[] _products_strings = (Resources.Load("Texts/products_strings") as TextAsset).text.Split(new char[] {'\n'});
 		
 		for (int i=1; i<_lines.Length-1; i++)
 		{
 			if (_lines[i] != null)
 			{
-				string[] _words = _lines[i].Split(new char[] {(";")[0]});
+				string[] _words = _lines[i].Split(new char[] {';'});
 				
-				products.Add(new Product(_words[1], _words[2], _words[3], _products_strings[int.Parse(_words[3])+1].Split(new char[] {(";")[0]})[LANGUAGE], _words[4], _words[5], _words[6], _words[7], _words[8]));
+				products.Add(new Product(_words[1], _words[2], _words[3], _products_strings[int.Parse(_words[3])+1].Split(new char[] {';'})[LANGUAGE], _words[4], _words[5], _words[6], _words[7], _words[8]));
 			}
 		}
 	}
@@ -363,9 +363,9 @@ public class GameManager : MonoBehaviour {
 	
 	private void getLanguagesAvailable()
 	{
-		string[] _lines = (Resources.Load("Texts/language_strings") as TextAsset).text.Split(new char[] {("\n")[0]});
+		string[] _lines = (Resources.Load("Texts/language_strings") as TextAsset).text.Split(new char[] {'\n'});
 		
-		string[] _languagesAvailable = _lines[1].Split(new char[] {(";")[0]});
+		string[] _languagesAvailable = _lines[1].Split(new char[] {';'});
 		
 		for (int i=1; i<_languagesAvailable.Length-1; i++)
 		{
@@ -380,11 +380,11 @@ public class GameManager : MonoBehaviour {
 	{
 		languageStrings.Clear();
 		
-		string[] _lines = (Resources.Load("Texts/language_strings") as TextAsset).text.Split(new char[] {("\n")[0]});
+		string[] _lines = (Resources.Load("Texts/language_strings") as TextAsset).text.Split(new char[] {'\n'});
 		
 		for (int i=0; i<_lines.Length-1; i++)
 		{
-			languageStrings.Add(""+_lines[i].Split(new char[] {(";")[0]})[LANGUAGE].Replace ("|", System.Environment.NewLine).Replace("<br>", System.Environment.NewLine));
+			languageStrings.Add(""+_lines[i].Split(new char[] {';'})[LANGUAGE].Replace ("|", System.Environment.NewLine).Replace("<br>", System.Environment.NewLine));
 		}
 	}
 	// --------------------------------------------
