@@ -22,9 +22,7 @@ public class AdBox : MonoBehaviour {
 
 	public IEnumerator checkBanner()
 	{
-		string _url_txt = string.Empty;
-		
-		_url_txt = "AdBox_Android.txt";
+		string _url_txt = "AdBox_Android.txt";
 		
 		WWW _www_txt = new WWW(GameManager.APP_SERVER_PATH+_url_txt);
 		

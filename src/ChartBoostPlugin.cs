@@ -99,8 +99,7 @@ public class ChartBoostPlugin : MonoBehaviour {
             // The game is frozen only when an ad is actually shown; didCloseInterstitial restores
             // the speed. With no cached ad, nothing happens and play continues.
             Time.timeScale = 0;
-        } else {
-		}
+        }
     }
 
     public bool hasInterstitial()
@@ -119,7 +118,6 @@ public class ChartBoostPlugin : MonoBehaviour {
             // Paused before showing; didCloseRewardedVideo restores the speed.
             Time.timeScale = 0;
 			Chartboost.showRewardedVideo (CBLocation.Default);
-		} else {
 		}
     }
     

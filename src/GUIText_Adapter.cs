@@ -25,7 +25,7 @@ public class GUIText_Adapter : MonoBehaviour
 			{
 				// Portuguese text is entered on one line in the inspector, so "<br>" marks line
 				// breaks; with GUI_SCALE 1.5 a 20pt font becomes 30.
-				GetComponent<GUIText>().text = text_PT.Replace("<br>", "\n");;
+				GetComponent<GUIText>().text = text_PT.Replace("<br>", "\n");
 			}
 		}
 	}

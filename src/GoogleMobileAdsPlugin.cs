@@ -35,10 +35,9 @@ public class GoogleMobileAdsPlugin : MonoBehaviour {
 	}
 
 	public void cacheInterstitial() {
-        string interstitialID = InterstitialID_ANDROID;
 		// Each call replaces the previous ad object, so showInterstitial and hasInterstitial refer
 		// to the latest request.
-		interstitial = new GoogleMobileAds.Api.InterstitialAd(interstitialID);
+		interstitial = new GoogleMobileAds.Api.InterstitialAd(InterstitialID_ANDROID);
 		interstitial.OnAdLoaded += InterstitialLoaded;
 		interstitial.OnAdFailedToLoad += InterstitialFailedToLoad;
 		interstitial.OnAdOpening += InterstitialOpening;
@@ -54,7 +53,6 @@ public class GoogleMobileAdsPlugin : MonoBehaviour {
 			// GameManager.TIME_SCALE.
 			Time.timeScale = 0;
 			interstitial.Show ();
-		}else{
 		}
 	}
 

@@ -39,7 +39,7 @@ public class IAPpanel : MonoBehaviour {
 		removeAds_price = transform.Find("price").GetComponent<GUIText>();
 		// The discount texts sit under the "_off" child so the whole discount block can be toggled
 		// at once.
-		removeAds_off = transform.Find("_off/off").GetComponent<GUIText>();;
+		removeAds_off = transform.Find("_off/off").GetComponent<GUIText>();
 		removeAds_offPanel = transform.Find("_off").gameObject;
 		removeAds_priceOld = transform.Find("_off/priceOld").GetComponent<GUIText>();
 		

@@ -42,12 +42,8 @@ public class MoreGames
 	
 	public string getLink()
 	{
-		string l = string.Empty;
-		
 		// Spaces are removed and the name lower-cased, so "Big Run" gives "bigrun_android.html".
 		// name must be set first or this throws.
-		l = GameManager.REDIRECT_SERVER_PATH+"moreGames/"+name.Replace(" ","").ToLower()+"_android.html";
-
-		return l;
+		return GameManager.REDIRECT_SERVER_PATH+"moreGames/"+name.Replace(" ","").ToLower()+"_android.html";
 	}
 }
