@@ -196,9 +196,9 @@ public class LevelManager : MonoBehaviour
 	}
 	
 	// play background audio
-	private void playAudio(bool v)
+	private void playAudio(bool play)
 	{
-		if(v)
+		if(play)
 		{
 			GameObject.Find("/MainCamera/_audio_bg").GetComponent<AudioSource>().Play();
 		}

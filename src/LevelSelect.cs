@@ -224,7 +224,7 @@ public class LevelSelect : MonoBehaviour
 	/// Opens the level whose scene is named by the number, for example 3 loads scene "3".
 	/// currentLevel is set just before the load so the new scene can read it.
 	/// </summary>
-	private IEnumerator openlevel(int l)
+	private IEnumerator openlevel(int level)
 	{
 		if(_buttonPressed == false)
 		{
@@ -232,7 +232,7 @@ public class LevelSelect : MonoBehaviour
 			
 			gameManager.effectManager.playAudio(0);
 			
-			switch(l)
+			switch(level)
 			{
 			case 1:
 				button_level_1.GetComponent<Animation>().Play("listItem_levels_click");
@@ -255,8 +255,8 @@ public class LevelSelect : MonoBehaviour
 			// screen change is hidden.
 			yield return new WaitForSeconds(0.5f);
 			yield return StartCoroutine(gameManager.effectManager.fadeOut());
-			gameManager.currentLevel = l;
-			Application.LoadLevel(l.ToString());
+			gameManager.currentLevel = level;
+			Application.LoadLevel(level.ToString());
 		}
 	}
 }

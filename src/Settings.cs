@@ -344,11 +344,11 @@ public class Settings : MonoBehaviour {
                 if(values[i].Contains(";")){
                     string[] text   = values[i].Split(new char[] {';'});
                     if(text.Length == 4){
-                        bool is_    = false;
-                        if(text[3] == "1" || text[3] == "true") is_ = true;
+                        bool isNew   = false;
+                        if(text[3] == "1" || text[3] == "true") isNew = true;
                         // int.Parse throws on a non-numeric third field, which ends this coroutine
                         // before any slot is shown.
-                        moreGames[count].setValues(text[0], text[1], int.Parse(text[2]), is_);
+                        moreGames[count].setValues(text[0], text[1], int.Parse(text[2]), isNew);
                         StartCoroutine(moreGames[count].downloadTexture(text[1]));
                         count ++;
                     }
